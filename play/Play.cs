@@ -11,8 +11,8 @@ using UnityEngine.UI;
 public static class Play
 {
     // the open scene's buttons and sliders: the command, the object that must be shown, what it does
-    static readonly List<(string command, GameObject shown, Action<float> use, bool slider)> controls =
-        new List<(string, GameObject, Action<float>, bool)>();
+    static readonly List<(string command, GameObject shown, Action<float> use)> controls =
+        new List<(string, GameObject, Action<float>)>();
     static GameObject player1Prefab, player2Prefab;
     static UIController menu;
     static AudioMixer mixer;
@@ -61,7 +61,7 @@ public static class Play
         {
             Host.Frame(Enum.Parse<KeyCode>(name));
         }
-        else if (control.command == null || words.Length != (control.slider ? 2 : 1) || control.slider && !number)
+        else if (control.command == null || (control.shown.GetComponent<Slider>() != null ? !number : words.Length != 1))
         {
             return "unknown command: " + line;
         }
@@ -218,7 +218,7 @@ public static class Play
     static GameObject Control(string command, GameObject panel, Action<float> use)
     {
         GameObject shown = Child(command, panel);
-        controls.Add((command, shown, use, command == "master" || command == "music"));
+        controls.Add((command, shown, use));
         return shown;
     }
 }
