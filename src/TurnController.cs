@@ -112,7 +112,7 @@ public class TurnController : MonoBehaviour
             }
             if (player2 != null)
             {
-                winScreen1.SetActive(true);
+                winScreen2.SetActive(true);
             }
             if (player3 != null)
             {
@@ -175,15 +175,27 @@ public class TurnController : MonoBehaviour
             GetComponent<TurnTimer>().ResetTurnTimer();
 
             // set has moved to false so players can move this turn
-            player1.GetComponent<NodeMoveController>().hasMoved = false;
-            player1.GetComponent<NodeMoveController>().hasUsedItem = false;
-            player2.GetComponent<NodeMoveController>().hasMoved = false;
-            player2.GetComponent<NodeMoveController>().hasUsedItem = false;
+            if (player1 != null)
+            {
+                player1.GetComponent<NodeMoveController>().hasMoved = false;
+                player1.GetComponent<NodeMoveController>().hasUsedItem = false;
+            }
+            if (player2 != null)
+            {
+                player2.GetComponent<NodeMoveController>().hasMoved = false;
+                player2.GetComponent<NodeMoveController>().hasUsedItem = false;
+            }
 
             // set player 1 and 2s is new node to true so they can get a new weapon
             // weapons are retrieved at the item nodes on the track, redundant to do it every turn maybe
-            player1.GetComponent<PlayerPickup>().isNodeNew = true;
-            player2.GetComponent<PlayerPickup>().isNodeNew = true;
+            if (player1 != null)
+            {
+                player1.GetComponent<PlayerPickup>().isNodeNew = true;
+            }
+            if (player2 != null)
+            {
+                player2.GetComponent<PlayerPickup>().isNodeNew = true;
+            }
 
 
             if (player1 != null)
@@ -199,15 +211,27 @@ public class TurnController : MonoBehaviour
             GetComponent<TurnTimer>().ResetTurnTimer();
 
              // set has moved to false so players can move this turn
-            player1.GetComponent<NodeMoveController>().hasMoved = false;
-            player1.GetComponent<NodeMoveController>().hasUsedItem = false;
-            player2.GetComponent<NodeMoveController>().hasMoved = false;
-            player2.GetComponent<NodeMoveController>().hasUsedItem = false;
+            if (player1 != null)
+            {
+                player1.GetComponent<NodeMoveController>().hasMoved = false;
+                player1.GetComponent<NodeMoveController>().hasUsedItem = false;
+            }
+            if (player2 != null)
+            {
+                player2.GetComponent<NodeMoveController>().hasMoved = false;
+                player2.GetComponent<NodeMoveController>().hasUsedItem = false;
+            }
 
             // set player 1 and 2s is new node to true so they can get a new weapon
             // weapons are retrieved at the item nodes on the track, redundant to do it every turn maybe
-            player1.GetComponent<PlayerPickup>().isNodeNew = true;
-            player2.GetComponent<PlayerPickup>().isNodeNew = true;
+            if (player1 != null)
+            {
+                player1.GetComponent<PlayerPickup>().isNodeNew = true;
+            }
+            if (player2 != null)
+            {
+                player2.GetComponent<PlayerPickup>().isNodeNew = true;
+            }
 
             if (player2 != null)
             {

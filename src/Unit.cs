@@ -44,6 +44,7 @@ public class Unit : MonoBehaviour
         {
             gameController.GetComponent<TurnController>().playersAlive--;
             Debug.Log(playerName + " has died! oof");
+            Destroy(gameObject);
 
             // returns true when the player has died
             return true;

@@ -199,4 +199,25 @@ public class GameTests
         Assert.Equal(1, turns.playersAlive);
         Assert.True(turns.winScreen1.activeInHierarchy);
     }
+
+    [Fact]
+    public void Player1sDeathShowsPlayer2sWinScreenAndPlayer2PlaysOn()
+    {
+        TurnController turns = StartGame();
+
+        Play.Command("E");
+        for (int round = 0; round < 10; round++)
+        {
+            Play.Command("I");
+            Play.Command("F");
+            Play.Command("E");
+            Play.Command("E");
+        }
+
+        Assert.True(turns.player1 == null);
+        Assert.True(turns.winScreen2.activeInHierarchy);
+        Assert.False(turns.winScreen1.activeInHierarchy);
+        Assert.Equal(12, turns.currentTurn);
+        Assert.Equal("Player 2's turn", turns.currentPlayerDisplay.text);
+    }
 }

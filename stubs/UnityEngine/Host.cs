@@ -125,13 +125,17 @@ namespace UnityEngine
             }
         }
 
-        static void Remove(GameObject removed)
+        static void Remove(GameObject removed, bool destroy = false)
         {
             removed.inScene = false;
             components.RemoveAll(c => c.gameObject == removed);
             foreach (Transform child in removed.transform)
             {
-                Remove(child.gameObject);
+                Remove(child.gameObject, destroy);
+            }
+            foreach (Object gone in removed.components.Append<Object>(removed))
+            {
+                gone.destroyed = destroy;
             }
         }
 
@@ -175,7 +179,7 @@ namespace UnityEngine
             foreach (GameObject gameObject in destroyed)
             {
                 gameObject.transform.parent = null;
-                Remove(gameObject);
+                Remove(gameObject, true);
             }
             destroyed.Clear();
             if (sceneToLoad != null)

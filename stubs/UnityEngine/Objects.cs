@@ -8,6 +8,18 @@ namespace UnityEngine
     public class Object
     {
         public string name;
+        internal bool destroyed;
+
+        // a destroyed object, or a component of one, equals null, as in Unity
+        public static bool operator ==(Object a, Object b) => ReferenceEquals(a, b) || Gone(a) && Gone(b);
+
+        public static bool operator !=(Object a, Object b) => !(a == b);
+
+        static bool Gone(Object obj) => obj is null || obj.destroyed;
+
+        public override bool Equals(object other) => base.Equals(other);
+
+        public override int GetHashCode() => base.GetHashCode();
 
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
@@ -61,11 +73,12 @@ namespace UnityEngine
             transform = AddComponent<Transform>();
         }
 
-        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value) => activeSelf = value;
 
-        public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
+        public T GetComponent<T>() =>
+            destroyed ? throw new System.InvalidOperationException(name + " has been destroyed") : components.OfType<T>().FirstOrDefault();
 
         public T AddComponent<T>() where T : Component, new() => Add(new T());
 
@@ -130,8 +143,8 @@ namespace UnityEngine
         // the world position: the parent's plus this one's offset
         public Vector3 position
         {
-            get => parentTransform == null ? local : parentTransform.position + local;
-            set => local = parentTransform == null ? value : value - parentTransform.position;
+            get => parentTransform is null ? local : parentTransform.position + local;
+            set => local = parentTransform is null ? value : value - parentTransform.position;
         }
 
         // setting it keeps the world position
