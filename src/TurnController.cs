@@ -33,6 +33,9 @@ public class TurnController : MonoBehaviour
     // controls whether or not the game is paused
     private bool pauseState;
 
+    // the running turn loop, kept so EndGame can stop it
+    private Coroutine turnRoutine;
+
     //text displays
     // these are used to inform which players turn it is and be involved in game logic directly
     public Text currentPlayerDisplay;
@@ -154,9 +157,8 @@ public class TurnController : MonoBehaviour
         startGameButton.SetActive(false);
         Debug.Log("Game started");
 
-        // The loop below alternates the two player turns for good and only returns through
-        // EndGame's pause.
-        StartCoroutine(TurnRoutine());
+        // The loop below alternates the two player turns until EndGame stops it.
+        turnRoutine = StartCoroutine(TurnRoutine());
 
         // playersAlive is not set in the shown code before this, so totalPlayers takes whatever
         // value it holds.
@@ -312,9 +314,10 @@ public class TurnController : MonoBehaviour
     /// </summary>
     IEnumerator EndGame(int player)
     {
-        // StopCoroutine with a new enumerator does not stop the running TurnRoutine; the game
-        // halts through timeScale instead.
-        StopCoroutine(TurnRoutine());
+        // stops the running turn loop and its timer, so unpausing does not hand turns to the
+        // hidden players
+        StopCoroutine(turnRoutine);
+        GetComponent<TurnTimer>().isTimerRunning = false;
 
         // Hiding both players stops their Update, so EndGameWrapper is not triggered again from
         // the finish node.

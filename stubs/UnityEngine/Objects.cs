@@ -186,14 +186,10 @@ namespace UnityEngine
             return coroutine;
         }
 
-        // stops the routine that runs this very enumerator
-        public void StopCoroutine(IEnumerator routine)
+        public void StopCoroutine(Coroutine coroutine)
         {
-            foreach (Coroutine coroutine in Host.coroutines.Where(c => c.routine == routine).ToList())
-            {
-                coroutine.done = true;
-                Host.coroutines.Remove(coroutine);
-            }
+            coroutine.done = true;
+            Host.coroutines.Remove(coroutine);
         }
 
         internal override Component Copy()
