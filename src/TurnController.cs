@@ -86,12 +86,12 @@ public class TurnController : MonoBehaviour
         // item and weapon get controls
         if (Input.GetKeyDown(KeyCode.I))
         {
-            if (player1.GetComponent<PlayerPickup>().isNodeNew == true && currentPlayer == 1)
+            if (currentPlayer == 1 && player1.GetComponent<PlayerPickup>().isNodeNew == true)
             {
                 player1.GetComponent<PlayerPickup>().isNodeNew = false;
                 player1.GetComponent<PlayerPickup>().RandomItemWeapon();
             }
-            else if (player2.GetComponent<PlayerPickup>().isNodeNew == true && currentPlayer == 2)
+            else if (currentPlayer == 2 && player2.GetComponent<PlayerPickup>().isNodeNew == true)
             {
                 player2.GetComponent<PlayerPickup>().isNodeNew = false;
                 player2.GetComponent<PlayerPickup>().RandomItemWeapon();
