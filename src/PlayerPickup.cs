@@ -48,7 +48,7 @@ public class PlayerPickup: MonoBehaviour
 
     public void loadActiveItems()
     {
-        items = Resources.LoadAll("Asssets/Prefabs/Passive Items") as GameObject[];
+        items = Resources.LoadAll < GameObject > ("Prefabs/Passive Items");
     }
 
     // function to attatch a weapon to the player
