@@ -47,8 +47,9 @@ public class NodeMoveController: MonoBehaviour
         }
 
         // check if item node, will also allow player to attatch an item
-        if (nodePosition.ToString() == "NodeItem" && this.gameObject.GetComponent<PlayerPickup>().isNodeNew)
+        if (currentNode.childNodeList[nodePosition].tag == "NodeItem" && this.gameObject.GetComponent<PlayerPickup>().isNodeNew)
         {
+            this.gameObject.GetComponent<PlayerPickup>().isNodeNew = false;
             this.gameObject.GetComponent<PlayerPickup>().RandomItemWeapon();
         }
         
