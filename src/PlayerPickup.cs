@@ -25,9 +25,9 @@ public class PlayerPickup: MonoBehaviour
 
         int id = 0;
         // count the ID of the weapon from the array and print whats in the array
-        foreach (GameObject things in weapons)
+        foreach (GameObject weapon in weapons)
         {
-            Debug.Log("Item ID: " + id + ". Weapon: " + things);
+            Debug.Log("Item ID: " + id + ". Weapon: " + weapon);
             id++;
         }
     }
@@ -61,15 +61,15 @@ public class PlayerPickup: MonoBehaviour
             Debug.Log("Equipping the " + equippable.name);
             // GetComponentInChildren<Transform> returns the container's own transform, and
             // iterating it visits its direct children.
-            Transform allWeapontags = weaponContainer.GetComponentInChildren<Transform>();
-            foreach(Transform allTags in allWeapontags)
+            Transform containerTransform = weaponContainer.GetComponentInChildren<Transform>();
+            foreach(Transform child in containerTransform)
             {
-                if (allTags.tag == "Weapon")
+                if (child.tag == "Weapon")
                 {
-                    Destroy(allTags.gameObject);
+                    Destroy(child.gameObject);
                 }
             }
-            GameObject weaponEquip = Instantiate(equippable, weaponContainer);
+            Instantiate(equippable, weaponContainer);
         }
         else if (equipType == "Item")
         {
