@@ -42,8 +42,7 @@ public class NodeMoveController: MonoBehaviour
         // there.
         if (nodePosition == currentNode.childNodeList.Count - 1)
         {
-            int player = unit.playerID;
-            turnController.EndGameWrapper(player);
+            turnController.EndGameWrapper(unit.playerID);
         }
 
         // check if item node, will also allow player to attatch an item
